@@ -1,6 +1,6 @@
 using System.Reflection;
 using CRMSecurityProvider.Configuration;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace CRMSecurityProvider.Support.Repository.Factory
 {
