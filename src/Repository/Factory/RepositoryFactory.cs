@@ -38,22 +38,25 @@ namespace CRMSecurityProvider.Support.Repository.Factory
                 {
                     #region Fix - Multithreading support
 
-                    // This makes the base factory build this connection's repositories into its
-                    // own static container.
-                    base.Resolve<T>(settings);
+                    if (!unityContainer.IsRegistered<IUnityContainer>(instanceKey))
+                    {
+                        // This makes the base factory build this connection's repositories into its
+                        // own static container.
+                        base.Resolve<T>(settings);
 
-                    // bypass static field unityContainer in base RepositoryFactory
+                        // bypass static field unityContainer in base RepositoryFactory
 
-                    FieldInfo static_field = typeof(CRMSecurityProvider.Repository.Factory.RepositoryFactory).GetField("unityContainer", BindingFlags.Static | BindingFlags.GetField | BindingFlags.NonPublic);
-                    // Reads that container through the base class's private static field.
-                    IUnityContainer loc_unityContainer = static_field.GetValue(null) as IUnityContainer;
+                        FieldInfo static_field = typeof(CRMSecurityProvider.Repository.Factory.RepositoryFactory).GetField("unityContainer", BindingFlags.Static | BindingFlags.GetField | BindingFlags.NonPublic);
+                        // Reads that container through the base class's private static field.
+                        IUnityContainer loc_unityContainer = static_field.GetValue(null) as IUnityContainer;
 
-                    // Caches the container under this connection's key for later calls.
-                    unityContainer.RegisterInstance<IUnityContainer>(instanceKey, loc_unityContainer);
+                        // Caches the container under this connection's key for later calls.
+                        unityContainer.RegisterInstance<IUnityContainer>(instanceKey, loc_unityContainer);
 
-                    // Clearing the base field makes the next connection build a fresh container
-                    // rather than reuse this one.
-                    static_field.SetValue(null, null);
+                        // Clearing the base field makes the next connection build a fresh container
+                        // rather than reuse this one.
+                        static_field.SetValue(null, null);
+                    }
 
                     #endregion
                 }
