@@ -46,16 +46,16 @@ namespace CRMSecurityProvider.Support.Repository.Factory
 
                         // bypass static field unityContainer in base RepositoryFactory
 
-                        FieldInfo static_field = typeof(CRMSecurityProvider.Repository.Factory.RepositoryFactory).GetField("unityContainer", BindingFlags.Static | BindingFlags.GetField | BindingFlags.NonPublic);
+                        FieldInfo staticField = typeof(CRMSecurityProvider.Repository.Factory.RepositoryFactory).GetField("unityContainer", BindingFlags.Static | BindingFlags.GetField | BindingFlags.NonPublic);
                         // Reads that container through the base class's private static field.
-                        IUnityContainer loc_unityContainer = static_field.GetValue(null) as IUnityContainer;
+                        IUnityContainer connectionContainer = staticField.GetValue(null) as IUnityContainer;
 
                         // Caches the container under this connection's key for later calls.
-                        unityContainer.RegisterInstance<IUnityContainer>(instanceKey, loc_unityContainer);
+                        unityContainer.RegisterInstance<IUnityContainer>(instanceKey, connectionContainer);
 
                         // Clearing the base field makes the next connection build a fresh container
                         // rather than reuse this one.
-                        static_field.SetValue(null, null);
+                        staticField.SetValue(null, null);
                     }
 
                     #endregion
